@@ -1,0 +1,17 @@
+using System;
+using System.Windows.Forms;
+
+namespace FIR_Design_Remez
+{
+    static class Program
+    {
+        /// <summary> アプリケーションのメイン エントリ ポイントです。 </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            Application.Run(new Form1());
+        }
+    }
+}
