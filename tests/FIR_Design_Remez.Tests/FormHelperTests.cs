@@ -14,15 +14,10 @@ namespace FIR_Design_Remez.Tests
             int i;
             float f;
             double d;
-            Complex c;
-            Assert.True(new TextBox { Text = "12" }.ToInt(out i, x => x > 0));
-            Assert.True(new TextBox { Text = "1.5" }.ToFloat(out f));
-            Assert.True(new TextBox { Text = "2.5" }.ToDouble(out d));
-            Assert.Equal(new object[] { 12, 1.5f, 2.5 }, new object[] { i, f, d });
-            Assert.True(new TextBox { Text = "1,2" }.ToComplex(out c));
-            Assert.Equal(new Complex(1, 2), c);
-            Assert.True(new TextBox { Text = "3" }.ToComplex(out c));
-            Assert.Equal(new Complex(3, 0), c);
+            Complex c, r;
+            Assert.True(Box("12").ToInt(out i, x => x > 0) & Box("1.5").ToFloat(out f) & Box("2.5").ToDouble(out d)
+                & Box("1,2").ToComplex(out c) & Box("3").ToComplex(out r));
+            Assert.Equal(new object[] { 12, 1.5f, 2.5, new Complex(1, 2), new Complex(3, 0) }, new object[] { i, f, d, c, r });
         }
 
         [Fact]
@@ -31,8 +26,8 @@ namespace FIR_Design_Remez.Tests
             int i;
             double d;
             Complex c;
-            var boxes = new[] { new TextBox { Text = "abc" }, new TextBox { Text = "-1" }, new TextBox { Text = "1,2,3" } };
-            Func<TextBox, bool>[] reads = { b => b.ToInt(out i), b => b.ToDouble(out d, x => x > 0, "正"), b => b.ToComplex(out c) };
+            var reads = new Func<TextBox, bool>[] { b => b.ToInt(out i), b => b.ToDouble(out d, x => x > 0), b => b.ToComplex(out c) };
+            var boxes = new[] { Box("abc"), Box("-1"), Box("1,2,3") };
             for (int k = 0; k < boxes.Length; k++)
             {
                 Dialog.Answer(DialogResult.OK);
@@ -40,6 +35,11 @@ namespace FIR_Design_Remez.Tests
                 Assert.Equal("入力エラー!", Dialog.Caption);
                 Assert.Equal(boxes[k].Text.Length, boxes[k].SelectionLength);
             }
+        }
+
+        private static TextBox Box(string text)
+        {
+            return new TextBox { Text = text };
         }
 
         [Fact]
