@@ -8,7 +8,7 @@ namespace Zentelix.Remez
     public class Remez
     {
 
-        private const double M_2PI_ = 6.283185307179586; // 2PI
+        private const double M_2PI_ = 2 * Math.PI;
         private const int GRIDDNS_ = 32;
         private const int MAX_ITERAT_ = 50;
         /// <summary>
