@@ -2,8 +2,8 @@ namespace FIR_Design_Remez.Properties {
     /// <summary>
     ///   ローカライズされた文字列などを検索するための、厳密に型指定されたリソース クラスです。
     /// </summary>
-    // このクラスは StronglyTypedResourceBuilder により StronglyTypedResourceBuilder
-    // クラスを使用して自動生成されました。
+    // このクラスは StronglyTypedResourceBuilder クラスが ResGen などのツールを
+    // 使用して自動生成しました。
     // メンバーを追加または削除するには、.ResX ファイルを編集して、
     // /str オプションを指定して ResGen を実行し直すか、または VS プロジェクトをビルドし直します。
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
