@@ -51,6 +51,7 @@ namespace Zentelix.Remez
             int nFcns = nTaps / 2 + (!neg && odd ? 1 : 0), r = nFcns + 1;
             SetGrid(nTaps, nFcns, nBands, bands, dg, weight, type, fs);
             int nGrid = grid_.Length;
+            var cosGrid = grid_.Select(f => Math.Cos(M_2PI_ * f)).ToArray();
             var ext = new int[r];
             for (int k = 0; k < r; k++)
                 ext[k] = k * (nGrid - 1) / nFcns;
@@ -61,7 +62,7 @@ namespace Zentelix.Remez
                 if (iter == MAX_ITERAT_)
                     return false;
                 for (int k = 0; k < r; k++)
-                    x[k] = Math.Cos(M_2PI_ * grid_[ext[k]]);
+                    x[k] = cosGrid[ext[k]];
                 double num = 0, den = 0;
                 for (int k = 0; k < r; k++)
                 {
@@ -78,7 +79,7 @@ namespace Zentelix.Remez
                 for (int k = 0; k < r; k++)
                     y[k] = des_[ext[k]] - (k % 2 == 0 ? 1 : -1) * dev / wt_[ext[k]];
                 for (int i = 0; i < nGrid; i++)
-                    err[i] = wt_[i] * (des_[i] - Interpolate(Math.Cos(M_2PI_ * grid_[i]), x, ad, y));
+                    err[i] = wt_[i] * (des_[i] - Interpolate(cosGrid[i], x, ad, y));
 
                 // |dev|以上の極値を符号が交互になるように集め、多ければ両端の小さい方を捨てる
                 var found = new List<int>();
@@ -175,10 +176,10 @@ namespace Zentelix.Remez
             band_ = b.ToArray();
             des_ = new double[grid_.Length];
             wt_ = new double[grid_.Length];
+            bool diff = type == FType.diff;
             for (int i = 0; i < grid_.Length; i++)
             {
                 int j = band_[i];
-                bool diff = type == FType.diff;
                 des_[i] = diff ? dg[j] * grid_[i] : dg[j];
                 wt_[i] = diff && dg[j] != 0 ? weight[j] / grid_[i] : weight[j];
                 // 型で決まる因子 Q(f) を除いて余弦多項式の近似にする
